@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using WordEngineDLL.Core;
+using WordEngineDLL.Entity;
+
+
+namespace WordEngineDLL
+{
+    class Program
+    {
+        static void Main(string[] args)
+        {
+            ReportFactory import = new ReportFactory();
+
+            // The analysis record ID and result detail IDs select which stored analysis results go
+            // into the report. The other fields fill the report's metadata.
+            ExportFilter export = new ExportFilter();
+            export.F_LineName = "西兰高铁";
+            export.F_DirectionName = "下行";
+            export.F_Auditor = "李四";
+            export.F_Company = "示例运输公司";
+            export.F_Operator = "王五";
+            export.F_TrainNum = "001";
+            export.F_Writers = "张三";
+            export.F_ReportName = "线路综合最小建筑限界报告";
+            export.F_Remark = "备注";
+            export.F_AnalysisRecordID = "c48d49422efa6089495f99fecb974e7d";
+            // The list is created here so the chosen result detail IDs can be added to it.
+            export.F_ResultDetailIDS = new List<string>();
+            export.F_ResultDetailIDS.Add("f1ccbef6af43afecbb574354f1831826");
+            export.F_DocxName = "桥隧综合最小建筑限界报告_1_2_2021_09_03_14_22_14.docx";
+            import.Export(export);
+            // Waits for a key so the console stays open after the export finishes.
+            Console.ReadKey();
+        }
+    }
+}
