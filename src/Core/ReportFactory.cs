@@ -12,7 +12,7 @@ namespace WordEngineDLL.Core
         public ReportFactory()
         {
             Evidence ev = new Evidence();
-            ev.AddHostEvidence(new Zone(System.Security.SecurityZone.MyComputer));
+            ev.AddHost(new Zone(System.Security.SecurityZone.MyComputer));
             // Every factory creates a new application domain that has MyComputer zone evidence,
             // and the code shown never unloads it.
             AppDomain host = AppDomain.CreateDomain(AppDomain.CurrentDomain.FriendlyName + "_Evidence", ev);

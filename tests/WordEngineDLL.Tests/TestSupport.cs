@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using DocumentFormat.OpenXml.Packaging;
+using DocumentFormat.OpenXml.Wordprocessing;
+using Npgsql;
+using WordEngineDLL.Core;
+using WordEngineDLL.Entity;
+using WordEngineDLL.Utils;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace WordEngineDLL.Tests
+{
+    /// <summary>
+    /// Points the program's config\system.ini at a fresh output root, writes rows into the database
+    /// that the same file names, and reads the documents that the reports write.
+    /// </summary>
+    internal static class TestSupport
+    {
+        public static readonly string IniPath = Path.Combine(UseTestFolderAsBase(), "config", "system.ini");
+        public static readonly string OutputRoot = CreateOutputRoot();
+
+        /// <summary>
+        /// The test host's default domain starts in the host's own folder, while the program's
+        /// executable starts in its own. ReportFactory's domain takes the default domain's base, so
+        /// the base is set to this folder, where the build puts the program and its files.
+        /// </summary>
+        private static string UseTestFolderAsBase()
+        {
+            string folder = Path.GetDirectoryName(typeof(TestSupport).Assembly.Location);
+            var setup = (AppDomainSetup)typeof(AppDomain).GetMethod("getSetup", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(AppDomain.CurrentDomain, null);
+            setup.ApplicationBase = folder;
+            return folder;
+        }
+
+        private static string CreateOutputRoot()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "WordEngineDLL.Tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "docx"));
+            IniHelper.Write("System", "xjFile", root, IniPath);
+            return root;
+        }
+
+        public static string NewId() => Guid.NewGuid().ToString("N");
+
+        public static void Insert(string table, object row)
+        {
+            var columns = row.GetType().GetProperties();
+            string sql = string.Format("INSERT INTO \"{0}\" ({1}) VALUES ({2})", table,
+                string.Join(", ", columns.Select(c => "\"" + c.Name + "\"")),
+                string.Join(", ", columns.Select(c => "@" + c.Name)));
+            using (var connection = new NpgsqlConnection(ConnectionString()))
+            using (var cmd = new NpgsqlCommand(sql, connection))
+            {
+                foreach (var c in columns)
+                {
+                    cmd.Parameters.AddWithValue(c.Name, c.GetValue(row) ?? DBNull.Value);
+                }
+                connection.Open();
+                cmd.ExecuteNonQuery();
+            }
+        }
+
+        private static string ConnectionString()
+        {
+            return new NpgsqlConnectionStringBuilder
+            {
+                Host = IniHelper.Read("Database", "ip", "", IniPath),
+                Username = IniHelper.Read("Database", "uid", "", IniPath),
+                Password = IniHelper.Read("Database", "pwd", "", IniPath),
+                Database = IniHelper.Read("Database", "databaseName", "", IniPath)
+            }.ConnectionString;
+        }
+
+        public static string InsertAnalysisRecord(float start = 12.5f, float end = 13.25f)
+        {
+            string id = NewId();
+            Insert("T_AnalysisRecord", new { F_ID = id, F_StartMileage = start, F_EndMileage = end, F_CollectTime = "2021-9-3 10:05:00" });
+            return id;
+        }
+
+        public static ExportFilter Filter(string reportName, string recordId, params string[] detailIds)
+        {
+            return new ExportFilter
+            {
+                F_ReportName = reportName,
+                F_AnalysisRecordID = recordId,
+                F_ResultDetailIDS = detailIds.ToList(),
+                F_LineName = "西兰高铁",
+                F_DirectionName = "下行",
+                F_TrainNum = "T01",
+                F_Writers = "张三",
+                F_Auditor = "李四",
+                F_DocxName = NewId() + ".docx"
+            };
+        }
+
+        /// <summary>Exports through the factory as a caller does and gives the written file's path.</summary>
+        public static string Export(ExportFilter filter)
+        {
+            new ReportFactory().Export(filter);
+            return Path.Combine(OutputRoot, "docx", filter.F_DocxName);
+        }
+
+        /// <summary>The text of each cell of each table in the document's body.</summary>
+        public static List<string[][]> ReadTables(string path)
+        {
+            using (var doc = WordprocessingDocument.Open(path, false))
+            {
+                return doc.MainDocumentPart.Document.Body.Elements<Table>()
+                    .Select(t => t.Elements<TableRow>().Select(r => r.Elements<TableCell>().Select(c => c.InnerText).ToArray()).ToArray())
+                    .ToList();
+            }
+        }
+
+        public static string ReadBodyText(string path)
+        {
+            using (var doc = WordprocessingDocument.Open(path, false))
+            {
+                return string.Join("\n", doc.MainDocumentPart.Document.Body.Elements<Paragraph>().Select(p => p.InnerText));
+            }
+        }
+    }
+}
