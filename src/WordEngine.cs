@@ -177,6 +177,9 @@ namespace WordEngineDLL
         {
             if (OpenStream)
             {
+                // The tree holds the tables added since Open: it is saved before the part is read
+                // and reloaded after it is written, so Close keeps both the tables and the text.
+                doc.MainDocumentPart.Document.Save();
                 string str = null;
                 using (StreamReader reader = new StreamReader(doc.MainDocumentPart.GetStream()))
                 {
@@ -191,6 +194,7 @@ namespace WordEngineDLL
                 {
                     sw.Write(str);
                 }
+                doc.MainDocumentPart.Document.Reload();
 
                 // Headers and footers are separate parts, so markers in them are replaced only by
                 // these loops and not by the body pass.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
 using Npgsql;
@@ -105,23 +106,59 @@ namespace WordEngineDLL.Tests
             return Path.Combine(OutputRoot, "docx", filter.F_DocxName);
         }
 
-        /// <summary>The text of each cell of each table in the document's body.</summary>
-        public static List<string[][]> ReadTables(string path)
+        [DllImport("libc")] private static extern int dup(int fd);
+        [DllImport("libc")] private static extern int dup2(int fd, int fd2);
+        [DllImport("libc")] private static extern int close(int fd);
+
+        /// <summary>
+        /// Exports with the process's standard output sent to a file, since the export logs from
+        /// the factory's own domain, and gives what it logged.
+        /// </summary>
+        public static string ExportAndReadLog(ExportFilter filter)
+        {
+            string log = Path.Combine(OutputRoot, NewId() + ".log");
+            int saved = dup(1);
+            using (var file = new FileStream(log, FileMode.Create))
+            {
+                dup2((int)file.SafeFileHandle.DangerousGetHandle(), 1);
+                try
+                {
+                    new ReportFactory().Export(filter);
+                }
+                finally
+                {
+                    dup2(saved, 1);
+                    close(saved);
+                }
+            }
+            return File.ReadAllText(log);
+        }
+
+        public static T Read<T>(string path, Func<WordprocessingDocument, T> read)
         {
             using (var doc = WordprocessingDocument.Open(path, false))
             {
-                return doc.MainDocumentPart.Document.Body.Elements<Table>()
-                    .Select(t => t.Elements<TableRow>().Select(r => r.Elements<TableCell>().Select(c => c.InnerText).ToArray()).ToArray())
-                    .ToList();
+                return read(doc);
             }
+        }
+
+        /// <summary>The text of each cell of each table in the document's body.</summary>
+        public static List<string[][]> ReadTables(string path)
+        {
+            return Read(path, doc => doc.MainDocumentPart.Document.Body.Elements<Table>()
+                .Select(t => t.Elements<TableRow>().Select(r => r.Elements<TableCell>().Select(c => c.InnerText).ToArray()).ToArray())
+                .ToList());
         }
 
         public static string ReadBodyText(string path)
         {
-            using (var doc = WordprocessingDocument.Open(path, false))
-            {
-                return string.Join("\n", doc.MainDocumentPart.Document.Body.Elements<Paragraph>().Select(p => p.InnerText));
-            }
+            return Read(path, doc => string.Join("\n", doc.MainDocumentPart.Document.Body.Elements<Paragraph>().Select(p => p.InnerText)));
+        }
+
+        /// <summary>How many pictures each table of the document's body holds.</summary>
+        public static int[] CountPictures(string path)
+        {
+            return Read(path, doc => doc.MainDocumentPart.Document.Body.Elements<Table>().Select(t => t.Descendants<Drawing>().Count()).ToArray());
         }
     }
 }
