@@ -5,7 +5,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
-using Npgsql;
 using WordEngineDLL.Core;
 using WordEngineDLL.Entity;
 using WordEngineDLL.Utils;
@@ -47,34 +46,17 @@ namespace WordEngineDLL.Tests
 
         public static string NewId() => Guid.NewGuid().ToString("N");
 
+        /// <summary>Inserts one row whose columns are the object's properties, passed as parameters.</summary>
         public static void Insert(string table, object row)
         {
             var columns = row.GetType().GetProperties();
             string sql = string.Format("INSERT INTO \"{0}\" ({1}) VALUES ({2})", table,
                 string.Join(", ", columns.Select(c => "\"" + c.Name + "\"")),
                 string.Join(", ", columns.Select(c => "@" + c.Name)));
-            using (var connection = new NpgsqlConnection(ConnectionString()))
-            using (var cmd = new NpgsqlCommand(sql, connection))
-            {
-                foreach (var c in columns)
-                {
-                    cmd.Parameters.AddWithValue(c.Name, c.GetValue(row) ?? DBNull.Value);
-                }
-                connection.Open();
-                cmd.ExecuteNonQuery();
-            }
+            Database.Value.freeSql.Ado.Query<object>(sql, row);
         }
 
-        private static string ConnectionString()
-        {
-            return new NpgsqlConnectionStringBuilder
-            {
-                Host = IniHelper.Read("Database", "ip", "", IniPath),
-                Username = IniHelper.Read("Database", "uid", "", IniPath),
-                Password = IniHelper.Read("Database", "pwd", "", IniPath),
-                Database = IniHelper.Read("Database", "databaseName", "", IniPath)
-            }.ConnectionString;
-        }
+        private static readonly Lazy<DbHelperSqlServer> Database = new Lazy<DbHelperSqlServer>(() => new DbHelperSqlServer());
 
         public static string InsertAnalysisRecord(float start = 12.5f, float end = 13.25f)
         {
