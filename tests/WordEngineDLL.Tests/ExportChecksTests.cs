@@ -27,7 +27,7 @@ namespace WordEngineDLL.Tests
         {
             var filter = Filter("未知报告", InsertAnalysisRecord());
             Assert.Contains("[未知报告] [报告名称不存在]", ExportAndReadLog(filter));
-            Assert.Empty(Directory.GetFiles(Path.Combine(OutputRoot, "docx"), filter.F_DocxName));
+            Assert.False(File.Exists(TargetPath(filter)));
         }
 
         [Fact]
@@ -35,7 +35,7 @@ namespace WordEngineDLL.Tests
         {
             var filter = Filter("线路综合最小建筑限界报告", NewId());
             Assert.Contains("[线路综合最小建筑限界报告] [分析记录不存在]", ExportAndReadLog(filter));
-            Assert.Empty(Directory.GetFiles(Path.Combine(OutputRoot, "docx"), filter.F_DocxName));
+            Assert.False(File.Exists(TargetPath(filter)));
         }
 
         [Fact]
@@ -72,7 +72,7 @@ namespace WordEngineDLL.Tests
             }
             Assert.Contains("[报表导出] [Report.docx不存在]", log);
             Assert.Contains("完成导出", log);
-            Assert.Empty(Directory.GetFiles(Path.Combine(OutputRoot, "docx"), filter.F_DocxName));
+            Assert.False(File.Exists(TargetPath(filter)));
         }
     }
 }

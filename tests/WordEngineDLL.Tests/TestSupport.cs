@@ -85,8 +85,10 @@ namespace WordEngineDLL.Tests
         public static string Export(ExportFilter filter)
         {
             new ReportFactory().Export(filter);
-            return Path.Combine(OutputRoot, "docx", filter.F_DocxName);
+            return TargetPath(filter);
         }
+
+        public static string TargetPath(ExportFilter filter) => Path.Combine(OutputRoot, "docx", filter.F_DocxName);
 
         [DllImport("libc")] private static extern int dup(int fd);
         [DllImport("libc")] private static extern int dup2(int fd, int fd2);
