@@ -77,7 +77,7 @@ namespace WordEngineDLL
 
         /// <summary>
         /// The document is closed before its streams so that its content is flushed into them
-        /// first. Any failure is only logged and is not rethrown.
+        /// first. Any failure is logged and then rethrown.
         /// </summary>
         public void Close()
         {
@@ -98,6 +98,7 @@ namespace WordEngineDLL
             catch (Exception ex)
             {
                 LogHelper.Logging("关闭异常", ex.Message.ToString());
+                throw;
             }
             
         }
@@ -138,9 +139,9 @@ namespace WordEngineDLL
         }
 
         /// <summary>
-        /// Replaces each "$key$" marker in the raw string with its value. Keys are processed in
-        /// dictionary order, so a value that itself contains a later "$key$" marker is replaced
-        /// again.
+        /// Replaces each "$key$" marker in the raw XML string with its value, escaped for XML. Keys
+        /// are processed in dictionary order, so a value that itself contains a later "$key$"
+        /// marker is replaced again.
         /// </summary>
         public void DoTheReplace(Dictionary<string, string> dic, ref string text)
         {
@@ -149,7 +150,7 @@ namespace WordEngineDLL
                 string newValue = $"${kv.Key}$";
                 if (text.Contains(newValue))
                 {
-                    text = text.Replace(newValue, kv.Value);
+                    text = text.Replace(newValue, System.Security.SecurityElement.Escape(kv.Value));
                 }
             }
         }
@@ -281,7 +282,7 @@ namespace WordEngineDLL
             // The part is declared as JPEG whatever the file's format. The file is opened for
             // reading and closed once its data is copied into the part.
             ImagePart imagePart = mainPart.AddImagePart(ImagePartType.Jpeg);
-            using (FileStream stream = new FileStream(fileName, FileMode.Open))
+            using (FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
             {
                 imagePart.FeedData(stream);
             }
@@ -569,30 +570,35 @@ namespace WordEngineDLL
 
         /// <summary>
         /// Copies the template, appends every table with a page break and an empty line between
-        /// them but not after the last one, then replaces the markers and closes the document. The
-        /// replace runs after the tables are added, so markers inside cell text are also replaced.
-        /// With no tables, only the replace is done.
+        /// them but not after the last one, then replaces the markers and closes the document, also
+        /// when a step throws. The replace runs after the tables are added, so markers inside cell
+        /// text are also replaced. With no tables, only the replace is done.
         /// </summary>
         public void Export(bool OpenStream = false)
         {
             Open(dataSource.sourcePath, dataSource.targetPath, OpenStream);
 
-            int dataCount = dataSource.tableDataSource.Count;
-            for (int index = 0; index < dataSource.tableDataSource.Count; index++)
+            try
             {
-                CreateMergeTable(dataSource.tableDataSource[index]);
-
-                // Skipping the last index keeps a trailing blank page off the end of the document.
-                if (index != dataCount - 1)
+                int dataCount = dataSource.tableDataSource.Count;
+                for (int index = 0; index < dataSource.tableDataSource.Count; index++)
                 {
-                    AddNewPage();
-                    AddNewLine();
+                    CreateMergeTable(dataSource.tableDataSource[index]);
+
+                    // Skipping the last index keeps a trailing blank page off the end of the document.
+                    if (index != dataCount - 1)
+                    {
+                        AddNewPage();
+                        AddNewLine();
+                    }
                 }
+
+                ReplaceText(dataSource.repDic, OpenStream);
             }
-
-            ReplaceText(dataSource.repDic, OpenStream);
-
-            Close();
+            finally
+            {
+                Close();
+            }
         }
 
     }

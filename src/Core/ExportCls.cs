@@ -22,8 +22,8 @@ namespace WordEngineDLL.Core
         /// <param name="filter">导出过滤器。</param>
         public void Export(ExportFilter filter)
         {
-            // Every exception is caught and only its message is logged. Callers in the other
-            // domain therefore never see a failure.
+            // Every exception is logged with the report name and then thrown on to the caller in
+            // the other domain.
             try
             {
                 this.report = null;
@@ -70,6 +70,7 @@ namespace WordEngineDLL.Core
             catch (Exception e)
             {
                 LogHelper.Logging(filter.F_ReportName, e.Message);
+                throw;
             }
         }
     }

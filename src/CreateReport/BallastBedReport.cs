@@ -1,5 +1,6 @@
 using System.Data.SqlClient;
 using System.Collections.Generic;
+using System.IO;
 using WordEngineDLL.Entity;
 using WordEngineDLL.Utils;
 namespace WordEngineDLL.CreateReport
@@ -278,12 +279,13 @@ namespace WordEngineDLL.CreateReport
                 CellWidth = "2000"
             };
 
-            // Row 5: an image 600 wide by 700 high spanning all six columns, in a row 10000 high.
+            // Row 5: the image <xjFile>\image\1.png, 600 wide by 700 high, spanning all six columns,
+            // in a row 10000 high.
             cells1[5, 0] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalRestart,
                 CellValType = CellValType.Image,
-                CellValue = @"D:\coding\c++\wordPro\1.png",
+                CellValue = Path.Combine(xjFile, @"image\1.png"),
                 CellImgWidth = 600,
                 CellImgHeight = 700,
                 RowHeight = 10000,

@@ -259,7 +259,7 @@ namespace WordEngineDLL.CreateReport
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
-                                CellValue = (c.curveRightValueLeft == null || c.curveRightValueLeft.pointPos == -1) ? "" : c.curveRightValueLeft.pointVal.ToString("0"),
+                                CellValue = (c.curveRightValueLeft == null || c.curveRightValueLeft.pointVal == -1) ? "" : c.curveRightValueLeft.pointVal.ToString("0"),
                                 CellWidth = width,
                                 FontSize = "12"
                             };
@@ -267,7 +267,7 @@ namespace WordEngineDLL.CreateReport
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
-                                CellValue = (c.curveRightValueRight == null || c.curveRightValueRight.pointPos == -1) ? "" : c.curveRightValueRight.pointVal.ToString("0"),
+                                CellValue = (c.curveRightValueRight == null || c.curveRightValueRight.pointVal == -1) ? "" : c.curveRightValueRight.pointVal.ToString("0"),
                                 CellWidth = width,
                                 FontSize = "12"
                             };
@@ -291,7 +291,7 @@ namespace WordEngineDLL.CreateReport
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
-                                CellValue = (c.curveRightValueLeft == null || c.curveRightValueLeft.curveRadius == -1) ? "" : c.curveRightValueLeft.pointPos.ToString("F3"),
+                                CellValue = (c.curveRightValueLeft == null || c.curveRightValueLeft.pointPos == -1) ? "" : c.curveRightValueLeft.pointPos.ToString("F3"),
                                 CellWidth = width,
                                 FontSize = "12"
                             };
@@ -299,7 +299,7 @@ namespace WordEngineDLL.CreateReport
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
-                                CellValue = (c.curveRightValueRight == null || c.curveRightValueRight.curveRadius == -1) ? "" : c.curveRightValueRight.pointPos.ToString("F3"),
+                                CellValue = (c.curveRightValueRight == null || c.curveRightValueRight.pointPos == -1) ? "" : c.curveRightValueRight.pointPos.ToString("F3"),
                                 CellWidth = width,
                                 FontSize = "12"
                             };

@@ -255,7 +255,7 @@ namespace WordEngineDLL.CreateReport
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
-                                CellValue = (c.curveRightValueLeft == null || c.curveRightValueLeft.pointPos == -1) ? "" : c.curveRightValueLeft.pointVal.ToString("0"),
+                                CellValue = (c.curveRightValueLeft == null || c.curveRightValueLeft.pointVal == -1) ? "" : c.curveRightValueLeft.pointVal.ToString("0"),
                                 CellWidth = width,
                                 FontSize = "12"
                             };
@@ -263,7 +263,7 @@ namespace WordEngineDLL.CreateReport
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
-                                CellValue = (c.curveRightValueRight == null || c.curveRightValueRight.pointPos == -1) ? "" : c.curveRightValueRight.pointVal.ToString("0"),
+                                CellValue = (c.curveRightValueRight == null || c.curveRightValueRight.pointVal == -1) ? "" : c.curveRightValueRight.pointVal.ToString("0"),
                                 CellWidth = width,
                                 FontSize = "12"
                             };
@@ -289,7 +289,7 @@ namespace WordEngineDLL.CreateReport
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
-                                CellValue = (c.curveRightValueLeft == null || c.curveRightValueLeft.curveRadius == -1) ? "" : Math.Abs(c.curveRightValueLeft.pointPos * 1000 - dMin).ToString("0"), //换算成距离桥隧起始端米数
+                                CellValue = (c.curveRightValueLeft == null || c.curveRightValueLeft.pointPos == -1) ? "" : Math.Abs(c.curveRightValueLeft.pointPos * 1000 - dMin).ToString("0"), //换算成距离桥隧起始端米数
                                 CellWidth = width,
                                 FontSize = "12"
                             };
@@ -297,7 +297,7 @@ namespace WordEngineDLL.CreateReport
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
-                                CellValue = (c.curveRightValueRight == null || c.curveRightValueRight.curveRadius == -1) ? "" : Math.Abs(c.curveRightValueRight.pointPos * 1000 - dMin).ToString("0"), //换算成距离桥隧起始端米数
+                                CellValue = (c.curveRightValueRight == null || c.curveRightValueRight.pointPos == -1) ? "" : Math.Abs(c.curveRightValueRight.pointPos * 1000 - dMin).ToString("0"), //换算成距离桥隧起始端米数
                                 CellWidth = width,
                                 FontSize = "12"
                             };

@@ -12,6 +12,8 @@ namespace WordEngineDLL.Tests
         [Fact]
         public void BallastBedReportWritesItsFixedTableWithoutTheDatabase()
         {
+            Directory.CreateDirectory(Path.Combine(OutputRoot, "image"));
+            File.WriteAllBytes(Path.Combine(OutputRoot, "image", "1.png"), new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
             string path = Export(Filter("有砟轨道道床缺陷检测报告", null));
 
             var table = ReadTables(path).Single();
@@ -20,6 +22,15 @@ namespace WordEngineDLL.Tests
             Assert.Equal("有砟轨道道床缺陷检测标准", table[0][0]);
             Assert.Equal("缺陷最严重位置  侵入量(mm)", table[3][4]);
             Assert.Contains("单位：8", ReadBodyText(path));
+            Assert.Equal(new[] { 1 }, CountPictures(path));
+        }
+
+        [Fact]
+        public void WriteFailureIsThrownToTheCaller()
+        {
+            var filter = Filter("有砟轨道道床缺陷检测报告", null);
+            filter.F_DocxName = NewId() + "/" + filter.F_DocxName;
+            Assert.ThrowsAny<IOException>(() => Export(filter));
         }
 
         [Fact]

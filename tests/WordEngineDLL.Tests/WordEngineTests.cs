@@ -35,7 +35,7 @@ namespace WordEngineDLL.Tests
                     new CellDataSource[,] { { new CellDataSource { CellValType = CellValType.Text, CellValue = "格", CellWidth = "2000", RowHeight = 500 } } }
                 }
             };
-            source.repDic.Add("body", "B1");
+            source.repDic.Add("body", "B&<1>");
             source.repDic.Add("head", "H1");
             source.repDic.Add("foot", "F1");
 
@@ -44,7 +44,7 @@ namespace WordEngineDLL.Tests
             using (var doc = WordprocessingDocument.Open(source.targetPath, false))
             {
                 var main = doc.MainDocumentPart;
-                Assert.Equal("正文 B1", main.Document.Body.Elements<Paragraph>().First().InnerText);
+                Assert.Equal("正文 B&<1>", main.Document.Body.Elements<Paragraph>().First().InnerText);
                 Assert.Equal("格", main.Document.Body.Elements<Table>().Single().InnerText);
                 Assert.Equal("页眉 H1", main.HeaderParts.Single().Header.InnerText);
                 Assert.Equal("页脚 F1", main.FooterParts.Single().Footer.InnerText);
