@@ -12,7 +12,7 @@ namespace WordEngineDLL.Core
     class ExportCls : MarshalByRefObject, IExport
     {
         /// <summary>
-        /// 设备
+        /// 报告
         /// </summary>
         private Report report;
 
