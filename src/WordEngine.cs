@@ -97,7 +97,7 @@ namespace WordEngineDLL
             }
             catch (Exception ex)
             {
-                LogHelper.Logging("关闭异常", ex.Message.ToString());
+                LogHelper.Logging("关闭异常", ex.Message);
                 throw;
             }
             
@@ -147,10 +147,10 @@ namespace WordEngineDLL
         {
             foreach (var kv in dic)
             {
-                string newValue = $"${kv.Key}$";
-                if (text.Contains(newValue))
+                string marker = $"${kv.Key}$";
+                if (text.Contains(marker))
                 {
-                    text = text.Replace(newValue, System.Security.SecurityElement.Escape(kv.Value));
+                    text = text.Replace(marker, System.Security.SecurityElement.Escape(kv.Value));
                 }
             }
         }
@@ -163,10 +163,10 @@ namespace WordEngineDLL
         {
             foreach (var kv in dic)
             {
-                string newValue = $"${kv.Key}$";
+                string marker = $"${kv.Key}$";
                 if (text.Text.Contains(kv.Key))
                 {
-                    text.Text = text.Text.Replace(newValue, kv.Value);
+                    text.Text = text.Text.Replace(marker, kv.Value);
                 }
             }
         }
@@ -199,31 +199,31 @@ namespace WordEngineDLL
 
                 // Headers and footers are separate parts, so markers in them are replaced only by
                 // these loops and not by the body pass.
-                foreach (var paragraph in doc.MainDocumentPart.HeaderParts)
+                foreach (var headerPart in doc.MainDocumentPart.HeaderParts)
                 {
-                    using (StreamReader reader = new StreamReader(paragraph.GetStream()))
+                    using (StreamReader reader = new StreamReader(headerPart.GetStream()))
                     {
                         str = reader.ReadToEnd();
                     }
 
                     DoTheReplace(dic, ref str);
 
-                    using (StreamWriter sw = new StreamWriter(paragraph.GetStream(FileMode.Create)))
+                    using (StreamWriter sw = new StreamWriter(headerPart.GetStream(FileMode.Create)))
                     {
                         sw.Write(str);
                     }
                 }
 
-                foreach (var paragraph in doc.MainDocumentPart.FooterParts)
+                foreach (var footerPart in doc.MainDocumentPart.FooterParts)
                 {
-                    using (StreamReader reader = new StreamReader(paragraph.GetStream()))
+                    using (StreamReader reader = new StreamReader(footerPart.GetStream()))
                     {
                         str = reader.ReadToEnd();
                     }
 
                     DoTheReplace(dic, ref str);
 
-                    using (StreamWriter sw = new StreamWriter(paragraph.GetStream(FileMode.Create)))
+                    using (StreamWriter sw = new StreamWriter(footerPart.GetStream(FileMode.Create)))
                     {
                         sw.Write(str);
                     }
@@ -239,17 +239,17 @@ namespace WordEngineDLL
                     DoTheReplace(dic, t);
                 }
 
-                foreach (var headerParts in doc.MainDocumentPart.HeaderParts)
+                foreach (var headerPart in doc.MainDocumentPart.HeaderParts)
                 {
-                    foreach (var t in headerParts.Header.Descendants<Text>())
+                    foreach (var t in headerPart.Header.Descendants<Text>())
                     {
                         DoTheReplace(dic, t);
                     }
                 }
 
-                foreach (var footerParts in doc.MainDocumentPart.FooterParts)
+                foreach (var footerPart in doc.MainDocumentPart.FooterParts)
                 {
-                    foreach (var t in footerParts.Footer.Descendants<Text>())
+                    foreach (var t in footerPart.Footer.Descendants<Text>())
                     {
                         DoTheReplace(dic, t);
                     }
@@ -314,7 +314,7 @@ namespace WordEngineDLL
                          },
                          new DW.DocProperties()
                          {
-                             Id = (UInt32Value)1U,
+                             Id = 1U,
                              Name = "Picture 1"
                          },
                          new DW.NonVisualGraphicFrameDrawingProperties(
@@ -325,7 +325,7 @@ namespace WordEngineDLL
                                      new PIC.NonVisualPictureProperties(
                                          new PIC.NonVisualDrawingProperties()
                                          {
-                                             Id = (UInt32Value)0U,
+                                             Id = 0U,
                                              Name = "New Bitmap Image.jpg"
                                          },
                                          new PIC.NonVisualPictureDrawingProperties()),
@@ -363,10 +363,10 @@ namespace WordEngineDLL
                              { Uri = "http://schemas.openxmlformats.org/drawingml/2006/picture" })
             )
                  {
-                     DistanceFromTop = (UInt32Value)0U,
-                     DistanceFromBottom = (UInt32Value)0U,
-                     DistanceFromLeft = (UInt32Value)0U,
-                     DistanceFromRight = (UInt32Value)0U,
+                     DistanceFromTop = 0U,
+                     DistanceFromBottom = 0U,
+                     DistanceFromLeft = 0U,
+                     DistanceFromRight = 0U,
                      EditId = "50D07946"
                  });
 
@@ -424,36 +424,36 @@ namespace WordEngineDLL
             int colCount = cellDataSource.GetLength(1);
             for (int j = 0; j < rowCount; j++)
             {
-                TableRow tableRow1 = new TableRow();
+                TableRow tableRow = new TableRow();
 
-                tableRow1.TableRowProperties = new TableRowProperties();
+                tableRow.TableRowProperties = new TableRowProperties();
                 TableRowHeight tableRowHeight = new TableRowHeight()
                 {
                     Val = Convert.ToUInt32(cellDataSource[j, 0].RowHeight),
                     HeightType = HeightRuleValues.Exact,
                 };
-                tableRow1.TableRowProperties.Append(tableRowHeight);
+                tableRow.TableRowProperties.Append(tableRowHeight);
 
                 for (int i = 0; i < colCount; i++)
                 {
                     var source = cellDataSource[j, i];
 
-                    TableCell tableCell1 = new TableCell();
+                    TableCell tableCell = new TableCell();
 
-                    tableCell1.TableCellProperties = new TableCellProperties();
-                    tableCell1.TableCellProperties.TableCellBorders = new TableCellBorders(
+                    tableCell.TableCellProperties = new TableCellProperties();
+                    tableCell.TableCellProperties.TableCellBorders = new TableCellBorders(
                         new TopBorder() { Val = new EnumValue<BorderValues>(BorderValues.Thick), Size = 1 },
                         new BottomBorder() { Val = new EnumValue<BorderValues>(BorderValues.Thick), Size = 1 },
                         new LeftBorder() { Val = new EnumValue<BorderValues>(BorderValues.Thick), Size = 1 },
                         new RightBorder() { Val = new EnumValue<BorderValues>(BorderValues.Thick), Size = 1 },
                         new InsideHorizontalBorder() { Val = new EnumValue<BorderValues>(BorderValues.Thick), Size = 1 },
                         new InsideVerticalBorder() { Val = new EnumValue<BorderValues>(BorderValues.Thick), Size = 1 });
-                    tableCell1.TableCellProperties.TableCellVerticalAlignment = new TableCellVerticalAlignment()
+                    tableCell.TableCellProperties.TableCellVerticalAlignment = new TableCellVerticalAlignment()
                     {
                         Val = TableVerticalAlignmentValues.Center
                     };
                     // The width is in twentieths of a point (dxa), so 1440 is one inch.
-                    tableCell1.TableCellProperties.TableCellWidth = new TableCellWidth()
+                    tableCell.TableCellProperties.TableCellWidth = new TableCellWidth()
                     {
                         Type = TableWidthUnitValues.Dxa,
                         Width = source.CellWidth
@@ -464,25 +464,25 @@ namespace WordEngineDLL
                     switch (source.CellMergeType)
                     {
                         case CellMergeType.HorizontalRestart:
-                            tableCell1.TableCellProperties.HorizontalMerge = new HorizontalMerge()
+                            tableCell.TableCellProperties.HorizontalMerge = new HorizontalMerge()
                             {
                                 Val = MergedCellValues.Restart
                             };
                             break;
                         case CellMergeType.HorizontalContinue:
-                            tableCell1.TableCellProperties.HorizontalMerge = new HorizontalMerge()
+                            tableCell.TableCellProperties.HorizontalMerge = new HorizontalMerge()
                             {
                                 Val = MergedCellValues.Continue
                             };
                             break;
                         case CellMergeType.VerticalRestart:
-                            tableCell1.TableCellProperties.VerticalMerge = new VerticalMerge()
+                            tableCell.TableCellProperties.VerticalMerge = new VerticalMerge()
                             {
                                 Val = MergedCellValues.Restart
                             };
                             break;
                         case CellMergeType.VerticalContinue:
-                            tableCell1.TableCellProperties.VerticalMerge = new VerticalMerge()
+                            tableCell.TableCellProperties.VerticalMerge = new VerticalMerge()
                             {
                                 Val = MergedCellValues.Continue
                             };
@@ -495,30 +495,30 @@ namespace WordEngineDLL
                             // holds the paragraph that every table cell needs.
                             if (File.Exists(source.CellValue))
                             {
-                                InsertPicture(tableCell1,source.CellValue,source.CellImgWidth, source.CellImgHeight);
+                                InsertPicture(tableCell,source.CellValue,source.CellImgWidth, source.CellImgHeight);
                             }
                             else
                             {
                                 // The empty Text keeps the cell valid while showing nothing.
-                                tableCell1.AppendChild(new Paragraph(new Run(new Text())));
+                                tableCell.AppendChild(new Paragraph(new Run(new Text())));
                             }
                             break;
 
                         case CellValType.Base64:
                             if (!string.IsNullOrEmpty(source.CellValue))
                             {
-                                InsertBase64Picture(tableCell1, source.CellValue, source.CellImgWidth, source.CellImgHeight);
+                                InsertBase64Picture(tableCell, source.CellValue, source.CellImgWidth, source.CellImgHeight);
                             }
                             else
                             {
-                                tableCell1.AppendChild(new Paragraph(new Run(new Text())));
+                                tableCell.AppendChild(new Paragraph(new Run(new Text())));
                             }
                             break;
                         case CellValType.Header:
                             if (!string.IsNullOrEmpty(source.CellBackgroudColor))
                             {
                                 var shading = new Shading() { Color = "auto", Fill = source.CellBackgroudColor, Val = ShadingPatternValues.Clear };
-                                tableCell1.TableCellProperties.Append(shading);
+                                tableCell.TableCellProperties.Append(shading);
                             }
                             Run run = GetRun(source.CellValue);
                             // The FontSize value is in half-points, so "24" gives 12 pt. Setting
@@ -539,7 +539,7 @@ namespace WordEngineDLL
                             paragraph.ParagraphProperties = new ParagraphProperties();
                             paragraph.ParagraphProperties.Justification = new Justification();
                             paragraph.ParagraphProperties.Justification.Val = JustificationValues.Center;
-                            tableCell1.AppendChild(paragraph);
+                            tableCell.AppendChild(paragraph);
                             break;
                         case CellValType.Text:
                             Run run1 = GetRun(source.CellValue);
@@ -552,16 +552,16 @@ namespace WordEngineDLL
                             paragraph1.ParagraphProperties = new ParagraphProperties();
                             paragraph1.ParagraphProperties.Justification = new Justification();
                             paragraph1.ParagraphProperties.Justification.Val = JustificationValues.Center;
-                            tableCell1.AppendChild(paragraph1);
+                            tableCell.AppendChild(paragraph1);
                             break;
                         // A None cell still gets an empty paragraph for the same reason as above.
                         case CellValType.None:
-                            tableCell1.AppendChild(new Paragraph(new Run(new Text())));
+                            tableCell.AppendChild(new Paragraph(new Run(new Text())));
                             break;
                     }
-                    tableRow1.AppendChild(tableCell1);
+                    tableRow.AppendChild(tableCell);
                 }
-                table.AppendChild(tableRow1);
+                table.AppendChild(tableRow);
 
             }
 
