@@ -36,9 +36,9 @@ namespace WordEngineDLL.CreateReport
             LogHelper.Logging("有砟轨道道床缺陷检测报告", wordDataSource.targetPath);
             // Six rows by six columns. Every cell is assigned, because the engine reads each index
             // of the array.
-            CellDataSource[,] cells1 = new CellDataSource[6, 6];
+            CellDataSource[,] cells = new CellDataSource[6, 6];
             //标题-有砟轨道道床缺陷检测标准
-            cells1[0, 0] = new CellDataSource()
+            cells[0, 0] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalRestart,
                 CellValType = CellValType.Header,
@@ -49,12 +49,12 @@ namespace WordEngineDLL.CreateReport
             };
 
             // A continuation cell must come right after a Restart cell in the same row.
-            cells1[0, 1] = new CellDataSource()
+            cells[0, 1] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalContinue,
                 CellWidth = "2000"
             };
-            cells1[0, 2] = new CellDataSource()
+            cells[0, 2] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalRestart,
                 CellValType = CellValType.Text,
@@ -63,17 +63,17 @@ namespace WordEngineDLL.CreateReport
                 RowHeight = 500,
                 CellBackgroudColor = ""
             };
-            cells1[0, 3] = new CellDataSource()
+            cells[0, 3] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalContinue,
                 CellWidth = "2000"
             };
-            cells1[0, 4] = new CellDataSource()
+            cells[0, 4] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalContinue,
                 CellWidth = "2000"
             };
-            cells1[0, 5] = new CellDataSource()
+            cells[0, 5] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalContinue,
                 CellWidth = "2000"
@@ -81,7 +81,7 @@ namespace WordEngineDLL.CreateReport
 
 
             // Row 1: each label takes two columns and each value one, giving 2+1+2+1 = 6 columns.
-            cells1[1, 0] = new CellDataSource()
+            cells[1, 0] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalRestart,
                 CellValType = CellValType.Header,
@@ -91,12 +91,12 @@ namespace WordEngineDLL.CreateReport
                 CellBackgroudColor = ""
             };
 
-            cells1[1, 1] = new CellDataSource()
+            cells[1, 1] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalContinue,
                 CellWidth = "2000"
             };
-            cells1[1, 2] = new CellDataSource()
+            cells[1, 2] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.Normal,
                 CellValType = CellValType.Text,
@@ -106,7 +106,7 @@ namespace WordEngineDLL.CreateReport
                 CellBackgroudColor = ""
             };
 
-            cells1[1, 3] = new CellDataSource()
+            cells[1, 3] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalRestart,
                 CellValType = CellValType.Header,
@@ -116,12 +116,12 @@ namespace WordEngineDLL.CreateReport
                 CellBackgroudColor = ""
             };
 
-            cells1[1, 4] = new CellDataSource()
+            cells[1, 4] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalContinue,
                 CellWidth = "2000"
             };
-            cells1[1, 5] = new CellDataSource()
+            cells[1, 5] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.Normal,
                 CellValType = CellValType.Text,
@@ -131,7 +131,7 @@ namespace WordEngineDLL.CreateReport
 
             // This row's header is 1000 high, twice the other cells, because its label wraps at
             // the "\r".
-            cells1[2, 0] = new CellDataSource()
+            cells[2, 0] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalRestart,
                 CellValType = CellValType.Header,
@@ -141,12 +141,12 @@ namespace WordEngineDLL.CreateReport
                 CellBackgroudColor = ""
             };
 
-            cells1[2, 1] = new CellDataSource()
+            cells[2, 1] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalContinue,
                 CellWidth = "2000"
             };
-            cells1[2, 2] = new CellDataSource()
+            cells[2, 2] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.Normal,
                 CellValType = CellValType.Text,
@@ -156,7 +156,7 @@ namespace WordEngineDLL.CreateReport
                 CellBackgroudColor = ""
             };
 
-            cells1[2, 3] = new CellDataSource()
+            cells[2, 3] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalRestart,
                 CellValType = CellValType.Header,
@@ -166,12 +166,12 @@ namespace WordEngineDLL.CreateReport
                 CellBackgroudColor = ""
             };
 
-            cells1[2, 4] = new CellDataSource()
+            cells[2, 4] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalContinue,
                 CellWidth = "2000"
             };
-            cells1[2, 5] = new CellDataSource()
+            cells[2, 5] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.Normal,
                 CellValType = CellValType.Text,
@@ -184,7 +184,7 @@ namespace WordEngineDLL.CreateReport
 
             // Row 2 used merges, but row 3 has six unmerged cells alternating label and value for
             // X, Y and intrusion.
-            cells1[3, 0] = new CellDataSource()
+            cells[3, 0] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.Normal,
                 CellValType = CellValType.Header,
@@ -194,7 +194,7 @@ namespace WordEngineDLL.CreateReport
                 CellBackgroudColor = ""
             };
 
-            cells1[3, 1] = new CellDataSource()
+            cells[3, 1] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.Normal,
                 CellValType = CellValType.Text,
@@ -204,7 +204,7 @@ namespace WordEngineDLL.CreateReport
                 CellBackgroudColor = ""
             };
 
-            cells1[3, 2] = new CellDataSource()
+            cells[3, 2] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.Normal,
                 CellValType = CellValType.Header,
@@ -214,7 +214,7 @@ namespace WordEngineDLL.CreateReport
                 CellBackgroudColor = ""
             };
 
-            cells1[3, 3] = new CellDataSource()
+            cells[3, 3] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.Normal,
                 CellValType = CellValType.Text,
@@ -224,7 +224,7 @@ namespace WordEngineDLL.CreateReport
                 CellBackgroudColor = ""
             };
 
-            cells1[3, 4] = new CellDataSource()
+            cells[3, 4] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.Normal,
                 CellValType = CellValType.Header,
@@ -234,7 +234,7 @@ namespace WordEngineDLL.CreateReport
                 CellBackgroudColor = ""
             };
 
-            cells1[3, 5] = new CellDataSource()
+            cells[3, 5] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.Normal,
                 CellValType = CellValType.Text,
@@ -245,7 +245,7 @@ namespace WordEngineDLL.CreateReport
             };
 
             // Row 4: the caption spans all six columns.
-            cells1[4, 0] = new CellDataSource()
+            cells[4, 0] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalRestart,
                 CellValType = CellValType.Header,
@@ -253,27 +253,27 @@ namespace WordEngineDLL.CreateReport
                 CellWidth = "2000",
                 RowHeight = 500
             };
-            cells1[4, 1] = new CellDataSource()
+            cells[4, 1] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalContinue,
                 CellWidth = "2000"
             };
-            cells1[4, 2] = new CellDataSource()
+            cells[4, 2] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalContinue,
                 CellWidth = "2000"
             };
-            cells1[4, 3] = new CellDataSource()
+            cells[4, 3] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalContinue,
                 CellWidth = "2000"
             };
-            cells1[4, 4] = new CellDataSource()
+            cells[4, 4] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalContinue,
                 CellWidth = "2000"
             };
-            cells1[4, 5] = new CellDataSource()
+            cells[4, 5] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalContinue,
                 CellWidth = "2000"
@@ -281,7 +281,7 @@ namespace WordEngineDLL.CreateReport
 
             // Row 5: the image <xjFile>\image\1.png, 600 wide by 700 high, spanning all six columns,
             // in a row 10000 high.
-            cells1[5, 0] = new CellDataSource()
+            cells[5, 0] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalRestart,
                 CellValType = CellValType.Image,
@@ -291,33 +291,33 @@ namespace WordEngineDLL.CreateReport
                 RowHeight = 10000,
                 CellWidth = "2000"
             };
-            cells1[5, 1] = new CellDataSource()
+            cells[5, 1] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalContinue,
                 CellWidth = "2000"
             };
-            cells1[5, 2] = new CellDataSource()
+            cells[5, 2] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalContinue,
                 CellWidth = "2000"
             };
-            cells1[5, 3] = new CellDataSource()
+            cells[5, 3] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalContinue,
                 CellWidth = "2000"
             };
-            cells1[5, 4] = new CellDataSource()
+            cells[5, 4] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalContinue,
                 CellWidth = "2000"
             };
-            cells1[5, 5] = new CellDataSource()
+            cells[5, 5] = new CellDataSource()
             {
                 CellMergeType = CellMergeType.HorizontalContinue,
                 CellWidth = "2000"
             };
 
-            wordDataSource.tableDataSource.Add(cells1);
+            wordDataSource.tableDataSource.Add(cells);
             WordEngine wordEngine = new WordEngine(wordDataSource);
             // The argument false is passed on to WordEngine.Export. Its effect is defined there.
             wordEngine.Export(false);

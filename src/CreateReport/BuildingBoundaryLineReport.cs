@@ -74,70 +74,70 @@ namespace WordEngineDLL.CreateReport
                     // The 17 columns are the height column plus 8 pairs of left/right columns. The
                     // rows are 8 header rows, the height rows and one final net-height row. With 5
                     // entries, m is 14 and the last row index is 13.
-                    CellDataSource[,] t1 = new CellDataSource[m, n];
+                    CellDataSource[,] tableData = new CellDataSource[m, n];
 
                     //标题
-                    MergeCellHorizontal(t1, 0, 0, 16, "线路综合最小建筑限界尺寸表", width, 500, "25");
+                    MergeCellHorizontal(tableData, 0, 0, 16, "线路综合最小建筑限界尺寸表", width, 500, "25");
 
                     //线路名 主管单位 区段 面向站点 时间
-                    MergeCellHorizontal(t1, 1, 0, 16, string.Format("线路名称:{0}   主管单位:{1}   区段:{2}    面向站点:{3}    时间:{4}", filter.F_LineName,rd.F_Jurisdiction,rd.F_SectionName,rd.F_OrientedSite,rd.F_CreateTime.ToString("yyyy-MM-dd HH:mm:ss")), width, 300, "16");
+                    MergeCellHorizontal(tableData, 1, 0, 16, string.Format("线路名称:{0}   主管单位:{1}   区段:{2}    面向站点:{3}    时间:{4}", filter.F_LineName,rd.F_Jurisdiction,rd.F_SectionName,rd.F_OrientedSite,rd.F_CreateTime.ToString("yyyy-MM-dd HH:mm:ss")), width, 300, "16");
 
                     //桥隧总座数  侵限座数
-                    MergeCellHorizontal(t1, 2, 0, 2, "桥隧总座数", width, 300, "16");
+                    MergeCellHorizontal(tableData, 2, 0, 2, "桥隧总座数", width, 300, "16");
                     // The total count is passed straight through as the cell value.
-                    MergeCellHorizontal(t1, 2, 3, 4, rd.F_TotalNum, width, 300, "16");
+                    MergeCellHorizontal(tableData, 2, 3, 4, rd.F_TotalNum, width, 300, "16");
                     // The bridge and other-equipment counts are fixed at 0 in this text. Only the
                     // tunnel count comes from the record.
-                    MergeCellHorizontal(t1, 2, 5, 16, string.Format("小于国家标准建筑限界桥隧总座数：桥梁 0 座，隧道 {0}座，其他设备数量：0", rd.F_InvadeNum), width, 300, "16");
+                    MergeCellHorizontal(tableData, 2, 5, 16, string.Format("小于国家标准建筑限界桥隧总座数：桥梁 0 座，隧道 {0}座，其他设备数量：0", rd.F_InvadeNum), width, 300, "16");
                     
                     //左侧线间距 右侧线间距
-                    MergeCellHorizontal(t1, 3, 0, 2, "最小线间距(左侧m)", width, 300, "16");
+                    MergeCellHorizontal(tableData, 3, 0, 2, "最小线间距(左侧m)", width, 300, "16");
                     // A value of -1 marks a missing measurement and is shown as an empty cell, the
                     // same as a null or empty JSON field.
                     MinLineSpacingLeft mlsl = string.IsNullOrEmpty(rd.F_MinLineSpacingLeft) ? null : JsonHelper.ToObject<MinLineSpacingLeft>(rd.F_MinLineSpacingLeft);
                     // "0" rounds to a whole number, so 4.6 prints as "5".
-                    MergeCellHorizontal(t1, 3, 3, 4, (mlsl == null || mlsl.dataVal == -1 )? "" : mlsl.dataVal.ToString("0"), width, 500, "18");
-                    MergeCellHorizontal(t1, 3, 5, 6, "位置(Km)", width, 300, "16");
-                    MergeCellHorizontal(t1, 3, 7, 8, (mlsl == null || mlsl.milePos == -1) ? "" : mlsl.milePos.ToString("F3"), width, 500, "18");
+                    MergeCellHorizontal(tableData, 3, 3, 4, (mlsl == null || mlsl.dataVal == -1 )? "" : mlsl.dataVal.ToString("0"), width, 500, "18");
+                    MergeCellHorizontal(tableData, 3, 5, 6, "位置(Km)", width, 300, "16");
+                    MergeCellHorizontal(tableData, 3, 7, 8, (mlsl == null || mlsl.milePos == -1) ? "" : mlsl.milePos.ToString("F3"), width, 500, "18");
 
-                    MergeCellHorizontal(t1, 3, 9, 10, "最小线间距\r(右侧m)", width, 300, "16");
+                    MergeCellHorizontal(tableData, 3, 9, 10, "最小线间距\r(右侧m)", width, 300, "16");
                     MinLineSpacingRight mlsr = string.IsNullOrEmpty(rd.F_MinLineSpacingRight) ? null : JsonHelper.ToObject<MinLineSpacingRight>(rd.F_MinLineSpacingRight);
-                    MergeCellHorizontal(t1, 3, 11, 12, (mlsr == null || mlsr.dataVal == -1) ? "" : mlsr.dataVal.ToString("0"), width, 300, "16");
-                    MergeCellHorizontal(t1, 3, 13, 14, "位置(Km)", width, 300, "16");
-                    MergeCellHorizontal(t1, 3, 15, 16, (mlsr == null || mlsr.milePos == -1) ? "" : mlsr.milePos.ToString("F3"), width, 300, "16");
+                    MergeCellHorizontal(tableData, 3, 11, 12, (mlsr == null || mlsr.dataVal == -1) ? "" : mlsr.dataVal.ToString("0"), width, 300, "16");
+                    MergeCellHorizontal(tableData, 3, 13, 14, "位置(Km)", width, 300, "16");
+                    MergeCellHorizontal(tableData, 3, 15, 16, (mlsr == null || mlsr.milePos == -1) ? "" : mlsr.milePos.ToString("F3"), width, 300, "16");
 
                     //最小曲线半径 最大外轨超高 最低接触网高度
-                    MergeCellHorizontal(t1, 4, 0, 2, "最小曲线半径(m)", width, 300, "16");
+                    MergeCellHorizontal(tableData, 4, 0, 2, "最小曲线半径(m)", width, 300, "16");
                     MinCurveRadius mcr = string.IsNullOrEmpty(rd.F_MinCurveRadius) ? null : JsonHelper.ToObject<MinCurveRadius>(rd.F_MinCurveRadius);
-                    MergeCellHorizontal(t1, 4, 3, 4, (mcr == null || mcr.dataVal == -1) ? "" : mcr.dataVal.ToString("0"), width, 300, "16");
-                    MergeCellHorizontal(t1, 4, 5, 7, "最大外轨超高(mm)", width, 300, "16");
+                    MergeCellHorizontal(tableData, 4, 3, 4, (mcr == null || mcr.dataVal == -1) ? "" : mcr.dataVal.ToString("0"), width, 300, "16");
+                    MergeCellHorizontal(tableData, 4, 5, 7, "最大外轨超高(mm)", width, 300, "16");
                     MaxSuperElevation mse = string.IsNullOrEmpty(rd.F_MaxSuperElevation) ? null : JsonHelper.ToObject<MaxSuperElevation>(rd.F_MaxSuperElevation);
-                    MergeCellHorizontal(t1, 4, 8, 10, (mse == null || mse.dataVal == -1) ? "" : mse.dataVal.ToString("0"), width, 300, "16");
-                    MergeCellHorizontal(t1, 4, 11, 14, "最低接触网高度(mm)", width, 300, "16");
-                    MinContactHeight mion = string.IsNullOrEmpty(rd.F_MinContactHeight) ? null : JsonHelper.ToObject<MinContactHeight>(rd.F_MinContactHeight);
-                    MergeCellHorizontal(t1, 4, 15, 16, (mion == null || mion.dataVal == -1) ? "" : mion.dataVal.ToString("0"), width, 300, "16");
+                    MergeCellHorizontal(tableData, 4, 8, 10, (mse == null || mse.dataVal == -1) ? "" : mse.dataVal.ToString("0"), width, 300, "16");
+                    MergeCellHorizontal(tableData, 4, 11, 14, "最低接触网高度(mm)", width, 300, "16");
+                    MinContactHeight mch = string.IsNullOrEmpty(rd.F_MinContactHeight) ? null : JsonHelper.ToObject<MinContactHeight>(rd.F_MinContactHeight);
+                    MergeCellHorizontal(tableData, 4, 15, 16, (mch == null || mch.dataVal == -1) ? "" : mch.dataVal.ToString("0"), width, 300, "16");
 
                     // Column 0 is merged down rows 5 to 7 as the height label. This is why the
                     // later loops for rows 6 and 7 start at column 1.
-                    MergeCellVertical(t1, 0, 5, 7, "距轨面高度mm", width, "16");
+                    MergeCellVertical(tableData, 0, 5, 7, "距轨面高度mm", width, "16");
 
-                    MergeCellHorizontal(t1, 5, 1, 4, "直线部分", width, 300, "16");
-                    MergeCellHorizontal(t1, 5, 5, 10, "左曲线", width, 300, "16");
-                    MergeCellHorizontal(t1, 5, 11, 16, "右曲线", width, 300, "16");
+                    MergeCellHorizontal(tableData, 5, 1, 4, "直线部分", width, 300, "16");
+                    MergeCellHorizontal(tableData, 5, 5, 10, "左曲线", width, 300, "16");
+                    MergeCellHorizontal(tableData, 5, 11, 16, "右曲线", width, 300, "16");
 
                     string[] normalTitle = { "实际尺寸mm", "控制点位置km", "折减后尺寸mm", "曲线半径m", "控制点位置km", "折减后尺寸mm", "曲线半径m", "控制点位置km" };
                     for (int i = 0; i < normalTitle.Length; i++)
                     {
                         // Title i covers columns 2i+1 and 2i+2. For example, i=3 spans columns 7
                         // to 8, so the 8 titles fill columns 1 to 16 exactly.
-                        MergeCellHorizontal(t1, 6, i * 2 + 1, 2 * i + 2, normalTitle[i], width, 300, "16");
+                        MergeCellHorizontal(tableData, 6, i * 2 + 1, 2 * i + 2, normalTitle[i], width, 300, "16");
                     }
 
                     // Odd columns are "左" and even columns are "右". This matches the left/right
                     // pairs laid out under each title.
                     for (int j = 1; j < 17; j++)
                     {
-                        t1[7, j] = new CellDataSource
+                        tableData[7, j] = new CellDataSource
                         {
                             CellMergeType = CellMergeType.Normal,
                             CellValType = CellValType.Text,
@@ -156,7 +156,7 @@ namespace WordEngineDLL.CreateReport
                         for (int i = statisticalListcount - 1; i > -1; i--)
                         {
                             lpstMinClearance c = cd.lpstMinClearanceData[i];
-                            t1[8 + index, 0] = new CellDataSource
+                            tableData[8 + index, 0] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -169,7 +169,7 @@ namespace WordEngineDLL.CreateReport
                             // straightValLeft and straightValRight are read without a null check,
                             // unlike the curve values. The straight values must therefore be
                             // present in every entry.
-                            t1[8 + index, 1] = new CellDataSource
+                            tableData[8 + index, 1] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -177,7 +177,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 2] = new CellDataSource
+                            tableData[8 + index, 2] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -187,7 +187,7 @@ namespace WordEngineDLL.CreateReport
                             };
                             // Positions are printed with three decimals, the same as the header
                             // mileages.
-                            t1[8 + index, 3] = new CellDataSource
+                            tableData[8 + index, 3] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -195,7 +195,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 4] = new CellDataSource
+                            tableData[8 + index, 4] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -203,7 +203,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 5] = new CellDataSource
+                            tableData[8 + index, 5] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -211,7 +211,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 6] = new CellDataSource
+                            tableData[8 + index, 6] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -219,7 +219,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 7] = new CellDataSource
+                            tableData[8 + index, 7] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -227,7 +227,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 8] = new CellDataSource
+                            tableData[8 + index, 8] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -235,7 +235,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 9] = new CellDataSource
+                            tableData[8 + index, 9] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -243,7 +243,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 10] = new CellDataSource
+                            tableData[8 + index, 10] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -255,7 +255,7 @@ namespace WordEngineDLL.CreateReport
 
                             // Columns 11 to 16 show the right-curve values in the same layout as
                             // columns 5 to 10 for the left curve.
-                            t1[8 + index, 11] = new CellDataSource
+                            tableData[8 + index, 11] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -263,7 +263,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 12] = new CellDataSource
+                            tableData[8 + index, 12] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -271,7 +271,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 13] = new CellDataSource
+                            tableData[8 + index, 13] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -279,7 +279,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 14] = new CellDataSource
+                            tableData[8 + index, 14] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -287,7 +287,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 15] = new CellDataSource
+                            tableData[8 + index, 15] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -295,7 +295,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 16] = new CellDataSource
+                            tableData[8 + index, 16] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -312,11 +312,11 @@ namespace WordEngineDLL.CreateReport
                     MinNetHeight minNetHeight = string.IsNullOrEmpty(rd.F_MinNetHeight) ? null : JsonHelper.ToObject<MinNetHeight>(rd.F_MinNetHeight);
                     // m-1 is the last row, which always sits after every height row whatever the
                     // list length.
-                    MergeCellHorizontal(t1, m - 1, 0, 16, "线路中心上方净高 " + ((minNetHeight == null || minNetHeight.dataVal == -1) ? "" : minNetHeight.dataVal.ToString("0")) +"mm", width, 500, "18");
+                    MergeCellHorizontal(tableData, m - 1, 0, 16, "线路中心上方净高 " + ((minNetHeight == null || minNetHeight.dataVal == -1) ? "" : minNetHeight.dataVal.ToString("0")) +"mm", width, 500, "18");
 
                     // The data table is added before its diagram, so each section's table comes
                     // directly before its image in the document.
-                    wda.tableDataSource.Add(t1);
+                    wda.tableDataSource.Add(tableData);
 
                     /*
                      * 图片

@@ -68,59 +68,59 @@ namespace WordEngineDLL.CreateReport
                     //表格行数
                     int m = 9 + statisticalListcount, n = 17;
 
-                    CellDataSource[,] t1 = new CellDataSource[m, n];
+                    CellDataSource[,] tableData = new CellDataSource[m, n];
 
                     //标题
-                    MergeCellHorizontal(t1, 0, 0, 16, "桥隧综合最小建筑限界尺寸表", width, 500, "25");
+                    MergeCellHorizontal(tableData, 0, 0, 16, "桥隧综合最小建筑限界尺寸表", width, 500, "25");
 
                     //线路名 主管单位 区段 面向站点 时间
-                    MergeCellHorizontal(t1, 1, 0, 16, string.Format("线路名称:{0}   主管单位:{1}   区段:{2}    面向站点:{3}    时间:{4}", filter.F_LineName, rd.F_Jurisdiction, rd.F_SectionName, rd.F_OrientedSite,rd.F_CreateTime.ToString("yyyy-MM-dd HH:mm:ss")), width, 300, "16");
+                    MergeCellHorizontal(tableData, 1, 0, 16, string.Format("线路名称:{0}   主管单位:{1}   区段:{2}    面向站点:{3}    时间:{4}", filter.F_LineName, rd.F_Jurisdiction, rd.F_SectionName, rd.F_OrientedSite,rd.F_CreateTime.ToString("yyyy-MM-dd HH:mm:ss")), width, 300, "16");
 
                     //桥隧名称  中心里程
-                    MergeCellHorizontal(t1, 2, 0, 2, "桥隧名称", width, 300, "16");
-                    MergeCellHorizontal(t1, 2, 3, 4, rd.F_BridgeTunnelName, width, 300, "16");
-                    MergeCellHorizontal(t1, 2, 5, 8, "中心里程(Km)", width, 300, "16");
+                    MergeCellHorizontal(tableData, 2, 0, 2, "桥隧名称", width, 300, "16");
+                    MergeCellHorizontal(tableData, 2, 3, 4, rd.F_BridgeTunnelName, width, 300, "16");
+                    MergeCellHorizontal(tableData, 2, 5, 8, "中心里程(Km)", width, 300, "16");
                     // Mileages are stored in one unit and converted for display. The range is
                     // ordered with Min and Max, so a reversed start/end still prints low-to-high.
-                    MergeCellHorizontal(t1, 2, 9, 10, convertMM2KM(rd.F_CenterMileage), width, 300, "16");
-                    MergeCellHorizontal(t1, 2, 11, 13, "起始里程 (Km)", width, 300, "16");
-                    MergeCellHorizontal(t1, 2, 14, 16, string.Format("{0}-{1}", convertMM2KM(Math.Min(rd.F_StartMileage, rd.F_EndMileage)), convertMM2KM(Math.Max(rd.F_StartMileage, rd.F_EndMileage))), width, 300, "16");
+                    MergeCellHorizontal(tableData, 2, 9, 10, convertMM2KM(rd.F_CenterMileage), width, 300, "16");
+                    MergeCellHorizontal(tableData, 2, 11, 13, "起始里程 (Km)", width, 300, "16");
+                    MergeCellHorizontal(tableData, 2, 14, 16, string.Format("{0}-{1}", convertMM2KM(Math.Min(rd.F_StartMileage, rd.F_EndMileage)), convertMM2KM(Math.Max(rd.F_StartMileage, rd.F_EndMileage))), width, 300, "16");
 
                     // dMin is the smaller end mileage divided by 1000. Control-point positions are
                     // offset from this value further down.
                     double dMin = Math.Min(rd.F_StartMileage, rd.F_EndMileage)/Math.Pow(10,3);
                     
                     //左侧线间距 右侧线间距
-                    MergeCellHorizontal(t1, 3, 0, 2, "最小线间距(左侧m)", width, 250, "16");
+                    MergeCellHorizontal(tableData, 3, 0, 2, "最小线间距(左侧m)", width, 250, "16");
                     // A dataVal or milePos of -1 means no value and is shown as an empty cell.
                     MinLineSpacingLeft mlsl = string.IsNullOrEmpty(rd.F_MinLineSpacingLeft) ? null : JsonHelper.ToObject<MinLineSpacingLeft>(rd.F_MinLineSpacingLeft);
-                    MergeCellHorizontal(t1, 3, 3, 4, (mlsl == null || mlsl.dataVal == -1) ? "" : mlsl.dataVal.ToString("0"), width, 500, "18");
-                    MergeCellHorizontal(t1, 3, 5, 6, "位置(Km)", width, 250, "16");
-                    MergeCellHorizontal(t1, 3, 7, 8, (mlsl == null || mlsl.milePos == -1) ? "" : mlsl.milePos.ToString("F3"), width, 500, "18");
+                    MergeCellHorizontal(tableData, 3, 3, 4, (mlsl == null || mlsl.dataVal == -1) ? "" : mlsl.dataVal.ToString("0"), width, 500, "18");
+                    MergeCellHorizontal(tableData, 3, 5, 6, "位置(Km)", width, 250, "16");
+                    MergeCellHorizontal(tableData, 3, 7, 8, (mlsl == null || mlsl.milePos == -1) ? "" : mlsl.milePos.ToString("F3"), width, 500, "18");
 
-                    MergeCellHorizontal(t1, 3, 9, 10, "最小线间距\r(右侧m)", width, 250, "16");
+                    MergeCellHorizontal(tableData, 3, 9, 10, "最小线间距\r(右侧m)", width, 250, "16");
                     MinLineSpacingRight mlsr = string.IsNullOrEmpty(rd.F_MinLineSpacingRight) ? null : JsonHelper.ToObject<MinLineSpacingRight>(rd.F_MinLineSpacingRight);
-                    MergeCellHorizontal(t1, 3, 11, 12, (mlsr == null || mlsr.dataVal == -1) ? "" : mlsr.dataVal.ToString("0"), width, 500, "18");
-                    MergeCellHorizontal(t1, 3, 13, 14, "位置(Km)", width, 250, "16");
-                    MergeCellHorizontal(t1, 3, 15, 16, (mlsr == null || mlsr.milePos == -1) ? "" : mlsr.milePos.ToString("F3"), width, 500, "18");
+                    MergeCellHorizontal(tableData, 3, 11, 12, (mlsr == null || mlsr.dataVal == -1) ? "" : mlsr.dataVal.ToString("0"), width, 500, "18");
+                    MergeCellHorizontal(tableData, 3, 13, 14, "位置(Km)", width, 250, "16");
+                    MergeCellHorizontal(tableData, 3, 15, 16, (mlsr == null || mlsr.milePos == -1) ? "" : mlsr.milePos.ToString("F3"), width, 500, "18");
 
                     //最小曲线半径 最大外轨超高 最低接触网高度
-                    MergeCellHorizontal(t1, 4, 0, 2, "最小曲线半径(m)", width, 300, "16");
+                    MergeCellHorizontal(tableData, 4, 0, 2, "最小曲线半径(m)", width, 300, "16");
                     MinCurveRadius mcr = string.IsNullOrEmpty(rd.F_MinCurveRadius) ? null : JsonHelper.ToObject<MinCurveRadius>(rd.F_MinCurveRadius);
-                    MergeCellHorizontal(t1, 4, 3, 4, (mcr == null || mcr.dataVal == -1) ? "" : mcr.dataVal.ToString("0"), width, 500, "18");
-                    MergeCellHorizontal(t1, 4, 5, 7, "最大外轨超高(mm)", width, 300, "16");
+                    MergeCellHorizontal(tableData, 4, 3, 4, (mcr == null || mcr.dataVal == -1) ? "" : mcr.dataVal.ToString("0"), width, 500, "18");
+                    MergeCellHorizontal(tableData, 4, 5, 7, "最大外轨超高(mm)", width, 300, "16");
                     MaxSuperElevation mse = string.IsNullOrEmpty(rd.F_MaxSuperElevation) ? null : JsonHelper.ToObject<MaxSuperElevation>(rd.F_MaxSuperElevation);
-                    MergeCellHorizontal(t1, 4, 8, 10, (mse == null || mse.dataVal == -1) ? "" : mse.dataVal.ToString("0"), width, 500, "18");
-                    MergeCellHorizontal(t1, 4, 11, 14, "最低接触网高度(mm)", width, 300, "16");
-                    MinContactHeight mion = string.IsNullOrEmpty(rd.F_MinContactHeight) ? null : JsonHelper.ToObject<MinContactHeight>(rd.F_MinContactHeight);
-                    MergeCellHorizontal(t1, 4, 15, 16, (mion == null || mion.dataVal == -1) ? "" : mion.dataVal.ToString("0"), width, 300, "16");
+                    MergeCellHorizontal(tableData, 4, 8, 10, (mse == null || mse.dataVal == -1) ? "" : mse.dataVal.ToString("0"), width, 500, "18");
+                    MergeCellHorizontal(tableData, 4, 11, 14, "最低接触网高度(mm)", width, 300, "16");
+                    MinContactHeight mch = string.IsNullOrEmpty(rd.F_MinContactHeight) ? null : JsonHelper.ToObject<MinContactHeight>(rd.F_MinContactHeight);
+                    MergeCellHorizontal(tableData, 4, 15, 16, (mch == null || mch.dataVal == -1) ? "" : mch.dataVal.ToString("0"), width, 300, "16");
 
                     // Column 0 is merged over rows 5 to 7 to hold the height heading.
-                    MergeCellVertical(t1, 0, 5, 7, "距轨面高度mm", width, "16");
+                    MergeCellVertical(tableData, 0, 5, 7, "距轨面高度mm", width, "16");
 
-                    MergeCellHorizontal(t1, 5, 1, 4, "直线部分", width, 300, "16");
-                    MergeCellHorizontal(t1, 5, 5, 10, "左曲线", width, 300, "16");
-                    MergeCellHorizontal(t1, 5, 11, 16, "右曲线", width, 300, "16");
+                    MergeCellHorizontal(tableData, 5, 1, 4, "直线部分", width, 300, "16");
+                    MergeCellHorizontal(tableData, 5, 5, 10, "左曲线", width, 300, "16");
+                    MergeCellHorizontal(tableData, 5, 11, 16, "右曲线", width, 300, "16");
 
                     // The position titles here are in metres, because the cells below show
                     // distance into the structure rather than mileage.
@@ -129,12 +129,12 @@ namespace WordEngineDLL.CreateReport
                     {
                         // Title i covers columns 2i+1 and 2i+2, which together fill columns 1 to
                         // 16.
-                        MergeCellHorizontal(t1, 6, i * 2 + 1, 2 * i + 2, normalTitle[i], width, 300, "16");
+                        MergeCellHorizontal(tableData, 6, i * 2 + 1, 2 * i + 2, normalTitle[i], width, 300, "16");
                     }
 
                     for (int j = 1; j < 17; j++)
                     {
-                        t1[7, j] = new CellDataSource
+                        tableData[7, j] = new CellDataSource
                         {
                             CellMergeType = CellMergeType.Normal,
                             CellValType = CellValType.Text,
@@ -152,7 +152,7 @@ namespace WordEngineDLL.CreateReport
                         for (int i = statisticalListcount - 1; i > -1; i--)
                         {
                             lpstMinClearance c = cd.lpstMinClearanceData[i];
-                            t1[8 + index, 0] = new CellDataSource
+                            tableData[8 + index, 0] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -164,7 +164,7 @@ namespace WordEngineDLL.CreateReport
 
                             // The straight-section values have no null check, so each entry is
                             // expected to carry them.
-                            t1[8 + index, 1] = new CellDataSource
+                            tableData[8 + index, 1] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -172,7 +172,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 2] = new CellDataSource
+                            tableData[8 + index, 2] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -183,7 +183,7 @@ namespace WordEngineDLL.CreateReport
                             // pointPos is scaled by 1000 and then dMin is subtracted. The absolute
                             // value keeps the offset non-negative whichever end is lower. For
                             // example, pointPos 12.345 and dMin 12.000 give |12345 − 12| = 12333.
-                            t1[8 + index, 3] = new CellDataSource
+                            tableData[8 + index, 3] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -191,7 +191,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 4] = new CellDataSource
+                            tableData[8 + index, 4] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -199,7 +199,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 5] = new CellDataSource
+                            tableData[8 + index, 5] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -207,7 +207,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 6] = new CellDataSource
+                            tableData[8 + index, 6] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -215,7 +215,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 7] = new CellDataSource
+                            tableData[8 + index, 7] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -223,7 +223,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 8] = new CellDataSource
+                            tableData[8 + index, 8] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -231,7 +231,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 9] = new CellDataSource
+                            tableData[8 + index, 9] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -239,7 +239,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 10] = new CellDataSource
+                            tableData[8 + index, 10] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -251,7 +251,7 @@ namespace WordEngineDLL.CreateReport
 
                             // The right-curve columns repeat the left-curve layout, with value,
                             // radius and position pairs.
-                            t1[8 + index, 11] = new CellDataSource
+                            tableData[8 + index, 11] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -259,7 +259,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 12] = new CellDataSource
+                            tableData[8 + index, 12] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -267,7 +267,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 13] = new CellDataSource
+                            tableData[8 + index, 13] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -275,7 +275,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 14] = new CellDataSource
+                            tableData[8 + index, 14] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -285,7 +285,7 @@ namespace WordEngineDLL.CreateReport
                             };
                             // These position cells use the same offset from dMin as the other
                             // position columns.
-                            t1[8 + index, 15] = new CellDataSource
+                            tableData[8 + index, 15] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -293,7 +293,7 @@ namespace WordEngineDLL.CreateReport
                                 CellWidth = width,
                                 FontSize = "12"
                             };
-                            t1[8 + index, 16] = new CellDataSource
+                            tableData[8 + index, 16] = new CellDataSource
                             {
                                 CellMergeType = CellMergeType.Normal,
                                 CellValType = CellValType.Text,
@@ -309,11 +309,11 @@ namespace WordEngineDLL.CreateReport
                     //线路中心上方净高
                     MinNetHeight minNetHeight = string.IsNullOrEmpty(rd.F_MinNetHeight) ? null : JsonHelper.ToObject<MinNetHeight>(rd.F_MinNetHeight);
                     // The net height goes in the last row, m-1, below every height row.
-                    MergeCellHorizontal(t1, m - 1, 0, 16, "线路中心上方净高 " + ((minNetHeight == null || minNetHeight.dataVal == -1) ? "" : minNetHeight.dataVal.ToString("0")) +"mm", width, 300, "16");
+                    MergeCellHorizontal(tableData, m - 1, 0, 16, "线路中心上方净高 " + ((minNetHeight == null || minNetHeight.dataVal == -1) ? "" : minNetHeight.dataVal.ToString("0")) +"mm", width, 300, "16");
 
                     // Each table is added before its diagram, which keeps the pairs in order in
                     // the output.
-                    wda.tableDataSource.Add(t1);
+                    wda.tableDataSource.Add(tableData);
 
                     /*
                      * 图片 
